@@ -33,6 +33,27 @@ namespace MathWorks.MIDELOR.NET.WebFigures
             MWArray.DisposeArray(mwArray);
         }
 
+        /// <summary>
+        /// Copies the seven WebFigure fields out of the struct; figData is copied whole, so it
+        /// outlives the struct. A null or incomplete struct is refused.
+        /// </summary>
+        public WebFigure(MWStructArray mwStruct)
+        {
+            if (!IsWebFigure(mwStruct))
+            {
+                throw new InvalidWebFigureMWStructArrayException(
+                    "A WebFigure needs a struct with the fields uuid, figData, width, height, rotation, elevation and backgroundColor.");
+            }
+
+            uuid = mwStruct["uuid"].ToString();
+            figData = mwStruct["figData"].Clone();
+            width = ((MWNumericArray) mwStruct["width"]).ToScalarInteger();
+            height = ((MWNumericArray) mwStruct["height"]).ToScalarInteger();
+            rotation = ((MWNumericArray) mwStruct["rotation"]).ToScalarInteger();
+            elevation = ((MWNumericArray) mwStruct["elevation"]).ToScalarInteger();
+            backgroundColor = ((MWNumericArray) mwStruct["backgroundColor"]).ToVector();
+        }
+
         public override string ToString()
         {
             StringBuilder sb = new StringBuilder();

@@ -3,9 +3,6 @@ using System.Runtime.Serialization.Formatters.Binary;
 using System.Web;
 using System.Web.UI;
 using MathWorks.MIDELOR.NET.WebFigures.RenderEngine;
-using MathWorks.MIDELOR.NET.WebFigures.Service.Handlers.Http.Cachers;
-using MathWorks.MIDELOR.NET.WebFigures.Service.Handlers.Http.Secure;
-using MathWorks.MIDELOR.NET.WebFigures.Service.Handlers.Http.Resolvers;
 namespace MathWorks.MIDELOR.NET.WebFigures.Service.Handlers.Http.Writers
 {
     /// <summary>
