@@ -33,9 +33,8 @@ namespace MathWorks.MIDELOR.NET.WebFigures.RenderEngine
                 string ctfFilePath= assembly.Location;
 
                 // Cuts the file name off to leave the directory, e.g. C:\bin\RenderEngine.dll
-                // gives C:\bin. A location with no backslash makes Remove throw, and that ends up
-                // in ex_.
-                int lastDelimeter = ctfFilePath.LastIndexOf(@"\");
+                // gives C:\bin (at the platform's directory separator).
+                int lastDelimeter = ctfFilePath.LastIndexOf(System.IO.Path.DirectorySeparatorChar);
 
                 ctfFilePath = ctfFilePath.Remove(lastDelimeter, (ctfFilePath.Length - lastDelimeter));
 

@@ -45,10 +45,9 @@ namespace MathWorks.MIDELOR.NET.WebFigures.RenderEngine
           
           string ctfFilePath= assembly.Location;
           
-          // Finds the last backslash so the file name can be cut off the assembly path. If the
-          // path has none, this is -1 and Remove throws ArgumentOutOfRangeException, which the
-          // catch below turns into ex_.
-          int lastDelimiter= ctfFilePath.LastIndexOf(@"\");
+          // Finds the last directory separator of the platform so the file name can be cut off
+          // the assembly path.
+          int lastDelimiter= ctfFilePath.LastIndexOf(System.IO.Path.DirectorySeparatorChar);
           
           // Keeps only the directory, with no trailing separator, e.g.
           // "C:\app\bin\RenderEngine.dll" becomes "C:\app\bin".

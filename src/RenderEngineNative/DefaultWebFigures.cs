@@ -28,7 +28,7 @@ namespace MathWorks.MIDELOR.NET.WebFigures.RenderEngineNative
 
           string ctfFilePath= assembly.Location;
 
-          int lastDelimiter= ctfFilePath.LastIndexOf(@"\");
+          int lastDelimiter= ctfFilePath.LastIndexOf(Path.DirectorySeparatorChar);
 
           ctfFilePath= ctfFilePath.Remove(lastDelimiter, (ctfFilePath.Length - lastDelimiter));
 
