@@ -403,7 +403,8 @@ namespace MathWorks.MIDELOR.NET.WebFigures.Service
 
         /// <summary>
         /// This makes a live HTTP request to the handler each time an embed string is built, so
-        /// page rendering waits on that round trip.
+        /// page rendering waits on that round trip. It asks for function=resource with no path,
+        /// which the handler answers with nothing to do.
         /// </summary>
         private static bool validateWFSUrl(String argRoot)
         {
@@ -413,7 +414,7 @@ namespace MathWorks.MIDELOR.NET.WebFigures.Service
                      argRoot : ApplicationRoot;
 
             // Validate the url
-            return validateUrl(appUrl + "__WebFigures.ashx");
+            return validateUrl(appUrl + "__WebFigures.ashx?function=resource");
         }
 
         private static bool validateUrl(String url)
