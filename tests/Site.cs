@@ -15,6 +15,7 @@ public sealed class Site : IDisposable
 {
     private readonly Process process;
     public readonly string Root;
+    public readonly string Repository = AppDomain.CurrentDomain.BaseDirectory;
 
     public Site() : this(new Dictionary<string, string>())
     {
@@ -27,12 +28,11 @@ public sealed class Site : IDisposable
         int port = ((IPEndPoint) listener.LocalEndpoint).Port;
         listener.Stop();
 
-        string repository = AppDomain.CurrentDomain.BaseDirectory;
-        while (!File.Exists(Path.Combine(repository, "example", "start")))
+        while (!File.Exists(Path.Combine(Repository, "example", "start")))
         {
-            repository = Path.GetDirectoryName(repository.TrimEnd('/'));
+            Repository = Path.GetDirectoryName(Repository.TrimEnd('/'));
         }
-        ProcessStartInfo start = new ProcessStartInfo("bash", Path.Combine(repository, "example", "start") + " " + port);
+        ProcessStartInfo start = new ProcessStartInfo("bash", Path.Combine(Repository, "example", "start") + " " + port);
         start.UseShellExecute = false;
         foreach (KeyValuePair<string, string> variable in environment)
         {

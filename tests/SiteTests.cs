@@ -47,6 +47,24 @@ public class SiteTests : IClassFixture<Site>
         Response view = browser.Get(frame);
         Assert.Equal(HttpStatusCode.Found, view.Status);
         Assert.Matches("^/WebResource.axd\\?d=.*\\?id=" + Id(frame) + "&scope=session&root=&backgroundcolor=%23FFFFFF&azimuth=-37&elevation=30$", view.Location);
+
+        string html = browser.Get(view.Location).Text;
+        Assert.Contains("__WebFigures.ashx?function=javascript&path=/WebFigure.js", html);
+        Assert.Contains("__WebFigures.ashx?function=resource&path=/WebFigure.css", html);
+    }
+
+    [Fact]
+    public void TheViewsScriptComesMinifiedAndItsStylesheetAsCss()
+    {
+        Browser browser = new Browser(site);
+        string file = File.ReadAllText(Path.Combine(site.Repository, "src/Service/resources/javascript/WebFigure.js"));
+
+        Response script = browser.Get("__WebFigures.ashx?function=javascript&path=/WebFigure.js");
+        Assert.Equal("text/javascript", script.ContentType);
+        Assert.DoesNotContain("//", script.Text);
+        Assert.Contains("window.jsoncallback=function(view)", script.Text);
+        Assert.True(script.Text.Length < file.Length);
+        Assert.Equal("text/css", browser.Get("__WebFigures.ashx?function=resource&path=/WebFigure.css").ContentType);
     }
 
     [Fact]
@@ -110,18 +128,20 @@ public class SiteTests : IClassFixture<Site>
     }
 
     [Fact]
-    public void TheSiteWritesItsLogWhereItIsTold()
+    public void TheServiceVariablesSetTheLogAndTurnTheMinifierOff()
     {
         string folder = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
         Directory.CreateDirectory(folder);
-        using (Site logged = new Site(new Dictionary<string, string>
+        using (Site configured = new Site(new Dictionary<string, string>
         {
             { "mathworks.webfigures.logLocation", folder },
-            { "mathworks.webfigures.logLevel", "finest" }
+            { "mathworks.webfigures.logLevel", "finest" },
+            { "mathworks.webfigures.disableJSMin", "true" }
         }))
         {
-            new Browser(logged).Get("Default.aspx");
+            Assert.Equal(File.ReadAllText(Path.Combine(site.Repository, "src/Service/resources/javascript/WebFigure.js")),
+                         new Browser(configured).Get("__WebFigures.ashx?function=javascript&path=/WebFigure.js").Text);
         }
-        Assert.Contains("ResourceHttpHandler.ProcessRequest", File.ReadAllText(Path.Combine(folder, "WFSLog.txt")));
+        Assert.Contains("JavaScriptHttpHandler.ProcessRequest", File.ReadAllText(Path.Combine(folder, "WFSLog.txt")));
     }
 }
