@@ -99,7 +99,7 @@ namespace MathWorks.MIDELOR.NET.Utility
                 {
                     double x = cols > 1 ? 2.0 * col / (cols - 1) - 1 : 0;
                     double y = rows > 1 ? 2.0 * row / (rows - 1) - 1 : 0;
-                    levels[row, col] = range > 0 ? (Convert.ToDouble(heights.GetValue(row, col)) - low) / range : 0.5;
+                    levels[row, col] = range > 0 ? (values[row * cols + col] - low) / range : 0.5;
                     double z = levels[row, col] - 0.5;
                     double screenX = Math.Cos(rotation) * x + Math.Sin(rotation) * y;
                     double screenY = -Math.Sin(elevation) * Math.Sin(rotation) * x
@@ -120,8 +120,8 @@ namespace MathWorks.MIDELOR.NET.Utility
                     faces.Add(new int[] { row, col });
                 }
             }
-            Func<int[], double> depth = face => depths[face[0], face[1]] + depths[face[0] + 1, face[1]]
-                                                + depths[face[0], face[1] + 1] + depths[face[0] + 1, face[1] + 1];
+            Func<double[,], int[], double> cornerSum = (grid, face) => grid[face[0], face[1]] + grid[face[0], face[1] + 1]
+                                                                       + grid[face[0] + 1, face[1] + 1] + grid[face[0] + 1, face[1]];
 
             int[] argb = new int[width * height];
             using (Bitmap image = new Bitmap(width, height, PixelFormat.Format32bppArgb))
@@ -130,14 +130,12 @@ namespace MathWorks.MIDELOR.NET.Utility
                 using (Pen edge = new Pen(Color.FromArgb(40, 40, 40)))
                 {
                     graphics.Clear(Color.White);
-                    foreach (int[] face in faces.OrderBy(depth))
+                    foreach (int[] face in faces.OrderBy(face => cornerSum(depths, face)))
                     {
                         int row = face[0], col = face[1];
                         PointF[] corners = { points[row, col], points[row, col + 1],
                                              points[row + 1, col + 1], points[row + 1, col] };
-                        double level = (levels[row, col] + levels[row, col + 1]
-                                        + levels[row + 1, col + 1] + levels[row + 1, col]) / 4;
-                        using (Brush fill = new SolidBrush(ColorOf(level)))
+                        using (Brush fill = new SolidBrush(ColorOf(cornerSum(levels, face) / 4)))
                         {
                             graphics.FillPolygon(fill, corners);
                         }
