@@ -68,7 +68,7 @@ public class SiteTests : IClassFixture<Site>
     }
 
     [Fact]
-    public void AnUnknownIdGoesToTheErrorPageWithTheHelpLink()
+    public void AnUnknownIdGoesToTheErrorPageWithTheHelpLinkAndNoIdToOneWithTheStackTrace()
     {
         Browser browser = new Browser(site);
         Response redirect = browser.Get("__WebFigures.ashx?function=interface&id=nothing");
@@ -78,6 +78,13 @@ public class SiteTests : IClassFixture<Site>
         Response page = browser.Get(redirect.Location);
         Assert.Equal("text/html", page.ContentType);
         Assert.Contains("id=\"errorMsg\"", page.Text);
+
+        Response noId = browser.Get("__WebFigures.ashx?function=interface");
+        Assert.Equal(HttpStatusCode.Found, noId.Status);
+        Assert.Contains("&stackTrace=", noId.Location);
+        Response tracePage = browser.Get(noId.Location);
+        Assert.Equal(HttpStatusCode.OK, tracePage.Status);
+        Assert.Equal("text/html", tracePage.ContentType);
     }
 
     [Fact]
