@@ -1,4 +1,5 @@
 using System;
+using System.Drawing;
 using MathWorks.MIDELOR.NET.Arrays;
 using MathWorks.MIDELOR.NET.WebFigures;
 using MathWorks.MIDELOR.NET.WebFigures.Service;
@@ -48,5 +49,13 @@ public class WebFigureTests
     {
         Assert.Equal(WebFigureAttachType.session, WebFigureServiceUtility.resolveAttachType("SeSSion"));
         Assert.Equal(WebFigureAttachType.unknown, WebFigureServiceUtility.resolveAttachType("nowhere"));
+    }
+
+    [Fact]
+    public void TheControlsToolboxBitmapIsAnImage()
+    {
+        ToolboxBitmapAttribute toolbox = (ToolboxBitmapAttribute) Attribute.GetCustomAttribute(typeof(WebFigureControl), typeof(ToolboxBitmapAttribute));
+
+        Assert.NotNull(toolbox.GetImage(typeof(WebFigureControl)));
     }
 }
