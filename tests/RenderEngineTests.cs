@@ -1,5 +1,6 @@
 using System;
 using System.Drawing;
+using System.Drawing.Imaging;
 using System.IO;
 using MathWorks.MIDELOR.NET.Arrays;
 using MathWorks.MIDELOR.NET.WebFigures;
@@ -40,6 +41,10 @@ public class RenderEngineTests
 
         parameters.Rotation += 90;
         Assert.False(SamePixels(image, Render(parameters)));
+
+        parameters.ImageFormat = ImageFormat.Jpeg;
+        byte[] jpeg = new WebFigureRenderer().RenderToEncodedBytes(new WebFigureRenderParameters(parameters));
+        Assert.Equal(new byte[] { 0xFF, 0xD8 }, new[] { jpeg[0], jpeg[1] });
     }
 
     [Fact]

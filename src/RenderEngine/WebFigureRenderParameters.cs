@@ -37,7 +37,7 @@ namespace MathWorks.MIDELOR.NET.WebFigures.RenderEngine
     int cropRight;
     int cropTop;
     int cropBottom;
-    ImageFormat imageFormat;
+    ImageFormat imageFormat = ImageFormat.Png;
 
     #if SHARED //internal to this library
     internal WebFigureRenderParameters(WebFigure argWebFigure)
@@ -103,7 +103,7 @@ namespace MathWorks.MIDELOR.NET.WebFigures.RenderEngine
 
     public ImageFormat ImageFormat
     {
-        get { return ImageFormat.Png; }
+        get { return this.imageFormat; }
         set { this.imageFormat = value; }
     }
 
