@@ -58,7 +58,7 @@ namespace MathWorks.MIDELOR.NET.WebFigures.Service.Handlers.Http.Writers {
 	    }
 	}
 
-	public string Write() {
+	public virtual string Write() {
 	    // Always throws; only the stored properties are usable on this class.
 	    throw new NotImplementedException("This class should always be overridden with a more concrete implementation.");
 	}

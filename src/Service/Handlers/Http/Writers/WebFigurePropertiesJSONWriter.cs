@@ -6,7 +6,7 @@ namespace MathWorks.MIDELOR.NET.WebFigures.Service.Handlers.Http.Writers
       : base(argRotation, argElevation,argWidth,argHeight, argBackgroundColor)
     {
     }
-    public string Write()
+    public override string Write()
     {
       return "jsoncallback({\"azimuth\":" + Rotation + ",\"width\":" + Width + ",\"height\":" + Height + ",\"elevation\":" + Elevation + ",\"backgroundColor\":\"" + BackgroundColor + "\"});";
     }
