@@ -71,9 +71,11 @@ namespace MathWorks.MIDELOR.NET.WebFigures.RenderEngine
     /// <returns></returns>
     public Byte[] RenderToEncodedBytes(WebFigureRenderParameters argParameters)
     {
-        Image image = RenderToImage(argParameters);
-        Byte[] bytes = getByteArrayFromImage(image, argParameters.ImageFormat);
-        return bytes;
+        using (Image image = RenderToImage(argParameters))
+        {
+            Byte[] bytes = getByteArrayFromImage(image, argParameters.ImageFormat);
+            return bytes;
+        }
     }
 
 
