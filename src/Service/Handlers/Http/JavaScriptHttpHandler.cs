@@ -11,7 +11,7 @@ namespace MathWorks.MIDELOR.NET.WebFigures.Service.Handlers.Http {
 
 	/// <summary>
 	/// The minifier keeps its state in fields. The handler is reusable, so this one instance serves
-	/// successive requests.
+	/// successive requests, and concurrent ones minify one at a time.
 	/// </summary>
 	private JavaScriptSupport.JavaScriptMinifier jsmin = new JavaScriptSupport.JavaScriptMinifier();
 
@@ -49,7 +49,9 @@ namespace MathWorks.MIDELOR.NET.WebFigures.Service.Handlers.Http {
 		    if (!disable) {
 			WebFigureServiceLogger.Info(logInstance, "Minify Enabled");            
 			// Minify closes both the reader and the writer, and closing flushes the output.
-			jsmin.Minify(sr, new StreamWriter(context.Response.OutputStream));    
+			lock (jsmin) {
+			    jsmin.Minify(sr, new StreamWriter(context.Response.OutputStream));    
+			}
 		    } else {
 			WebFigureServiceLogger.Info(logInstance, "Minify Disabled");            
 			context.Response.Write(sr.ReadToEnd());
