@@ -158,7 +158,8 @@ namespace MathWorks.MIDELOR.NET.WebFigures.Service.Handlers.Http
         }
 
         //Output
-        context.Response.ContentType = "image/png";
+        ImageCodecInfo codec = Array.Find(ImageCodecInfo.GetImageEncoders(), c => c.FormatID == parameters.ImageFormat.Guid);
+        context.Response.ContentType = codec == null ? "image/png" : codec.MimeType;
         context.Response.Cache.SetCacheability(HttpCacheability.NoCache);
         context.Response.BufferOutput = false;
         context.Response.OutputStream.Write(b, 0, b.Length);
