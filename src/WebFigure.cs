@@ -64,7 +64,7 @@ namespace MathWorks.MIDELOR.NET.WebFigures
             sb.AppendLine("Default Height: " + height);
             sb.AppendLine("Default Rotation: " + rotation);
             sb.AppendLine("Default Elevation: " + elevation);
-            sb.AppendLine("Default Background Color: " + backgroundColor.ToString());
+            sb.AppendLine("Default Background Color: " + string.Join(", ", backgroundColor));
 
             return sb.ToString();
         }

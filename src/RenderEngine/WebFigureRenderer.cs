@@ -39,6 +39,7 @@ namespace MathWorks.MIDELOR.NET.WebFigures.RenderEngine
             if (renderer != null)
             {
                 renderer.Dispose();
+                renderer = null;
             }
         }
         catch (Exception ex)
