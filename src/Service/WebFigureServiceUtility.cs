@@ -130,9 +130,10 @@ namespace MathWorks.MIDELOR.NET.WebFigures.Service
                                     // DefaultWebFigures is disposed right after LogoWF returns, so
                                     // the logo figure is built from the returned data and the
                                     // engine instance is not kept.
-                                    DefaultWebFigures dwf = new DefaultWebFigures();
-                                    wfOut = new WebFigure(dwf.LogoWF());
-                                    dwf.Dispose();
+                                    using (DefaultWebFigures dwf = new DefaultWebFigures())
+                                    {
+                                        wfOut = new WebFigure(dwf.LogoWF());
+                                    }
                                 }
                                 catch (Exception ex)
                                 {

@@ -40,21 +40,22 @@ namespace MathWorks.MIDELOR.NET.WebFigures.Service.Handlers.Http {
 
 		    Stream jsFileStream = ResourceHelper.GetResourceStream(jsFile);
 
-		    StreamReader sr= new StreamReader(jsFileStream);
+		    using (StreamReader sr = new StreamReader(jsFileStream)) {
 
-		    string disableMinify = Environment.GetEnvironmentVariable("mathworks.webfigures.disableJSMin");
-		    // Convert.ToBoolean accepts only true or false in any case. Other values throw
-		    // FormatException, which the catch below logs.
-		    bool disable = disableMinify == null ? false : Convert.ToBoolean(disableMinify);
-		    if (!disable) {
-			WebFigureServiceLogger.Info(logInstance, "Minify Enabled");            
-			// Minify closes both the reader and the writer, and closing flushes the output.
-			lock (jsmin) {
-			    jsmin.Minify(sr, new StreamWriter(context.Response.OutputStream));    
+			string disableMinify = Environment.GetEnvironmentVariable("mathworks.webfigures.disableJSMin");
+			// Convert.ToBoolean accepts only true or false in any case. Other values throw
+			// FormatException, which the catch below logs.
+			bool disable = disableMinify == null ? false : Convert.ToBoolean(disableMinify);
+			if (!disable) {
+			    WebFigureServiceLogger.Info(logInstance, "Minify Enabled");            
+			    // Minify closes both the reader and the writer, and closing flushes the output.
+			    lock (jsmin) {
+				jsmin.Minify(sr, new StreamWriter(context.Response.OutputStream));    
+			    }
+			} else {
+			    WebFigureServiceLogger.Info(logInstance, "Minify Disabled");            
+			    context.Response.Write(sr.ReadToEnd());
 			}
-		    } else {
-			WebFigureServiceLogger.Info(logInstance, "Minify Disabled");            
-			context.Response.Write(sr.ReadToEnd());
 		    }
 		    
 		    context.Response.Cache.SetCacheability(HttpCacheability.Public);

@@ -35,9 +35,10 @@ namespace MathWorks.MIDELOR.NET.WebFigures.Service.Handlers.Http {
 
 		    // An unknown name yields a null stream, so ReadFully throws and the catch below only
 		    // logs it.
-		    Stream imageFileStream = ResourceHelper.GetResourceStream(imageFile);        
-		    context.Response.Clear();
-		    context.Response.BinaryWrite(ReadFully(imageFileStream));
+		    using (Stream imageFileStream = ResourceHelper.GetResourceStream(imageFile)) {
+			context.Response.Clear();
+			context.Response.BinaryWrite(ReadFully(imageFileStream));
+		    }
 		    context.Response.Cache.SetCacheability(HttpCacheability.Public);
 		    context.Response.BufferOutput = false;
 
