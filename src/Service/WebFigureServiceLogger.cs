@@ -175,14 +175,13 @@ namespace MathWorks.MIDELOR.NET.WebFigures.Service {
 	/// </summary>
 	public static void Throwing(MWLogInstance logInstance, Exception exception) {
 
-	    StringBuilder exceptionMsg_ = new StringBuilder();
-	    exceptionMsg_.AppendLine("An Exception has occurred!  ");
-	    exceptionMsg_.AppendLine("Exception Source is: " + exception.Source);
-	    exceptionMsg_.AppendLine("Exception Message is: " + exception.Message);
-	    string stackTrace = exception.StackTrace;
-	    exceptionMsg_.AppendLine("Stack Trace is: " + stackTrace);
+	    StringBuilder exceptionMsg = new StringBuilder();
+	    exceptionMsg.AppendLine("An Exception has occurred!  ");
+	    exceptionMsg.AppendLine("Exception Source is: " + exception.Source);
+	    exceptionMsg.AppendLine("Exception Message is: " + exception.Message);
+	    exceptionMsg.AppendLine("Stack Trace is: " + exception.StackTrace);
 
-	    Log(logInstance, exceptionMsg_.ToString(), MWLoggerLevel.severe);            
+	    Log(logInstance, exceptionMsg.ToString(), MWLoggerLevel.severe);            
 	    if (exception.InnerException != null ) {
 		Throwing(logInstance, exception.InnerException);    
 	    }
