@@ -18,13 +18,13 @@ namespace MathWorks.MIDELOR.NET.WebFigures.Service
     public class WebFigureServiceUtility
     {
         /// <summary>
-        /// This function will determine the WebFigureAttactType that was passed into the attachType variable.  This is needed to allow
-        /// for a more simple interface into the WebFigure Service and this is allowing those less defined valued in the WebFigureAttactType
+        /// This function will determine the WebFigureAttachType that was passed into the attachType variable.  This is needed to allow
+        /// for a more simple interface into the WebFigure Service and this is allowing those less defined valued in the WebFigureAttachType
         /// allowing other code to simple pass in the string of the type they want and have
         /// </summary>
-        /// <param name="attacahType">The string name of the type of WebFigureAttactType</param>
+        /// <param name="attachType">The string name of the type of WebFigureAttachType</param>
         /// <returns>A resolved WebFigureAttachType based off of the string provided</returns>
-        public static WebFigureAttachType resolveAttachType(String attacahType)
+        public static WebFigureAttachType resolveAttachType(String attachType)
         {
             // Setup logging and tracing
             MWLogInstance logInstance = new MWLogInstance("WebFigureServiceUtility", "resolveAttachType");
@@ -32,9 +32,9 @@ namespace MathWorks.MIDELOR.NET.WebFigures.Service
             {
                 // Enum.Parse is told to ignore case, so "Session", "SESSION" and "session" all
                 // resolve to WebFigureAttachType.session.
-                return (WebFigureAttachType)Enum.Parse(typeof(WebFigureAttachType), attacahType, true);
+                return (WebFigureAttachType)Enum.Parse(typeof(WebFigureAttachType), attachType, true);
             }
-            catch (ArgumentException ex)
+            catch (ArgumentException)
             {
                 // Log Error
                 WebFigureServiceLogger.Warn(logInstance, "String passed in is not one of the recognized WebFigureAttachType's so we will return unknown");
