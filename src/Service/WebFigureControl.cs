@@ -24,8 +24,8 @@ namespace MathWorks.MIDELOR.NET.WebFigures.Service
             // A fresh GUID gives each control instance its own session key, so several controls on
             // one page never share a stored figure.
             webFigureUID = "WebFigureControl" + Guid.NewGuid();
-			Width = (Unit) 560;
-			Height = (Unit)420;
+			Width = 560;
+			Height = 420;
         }
 
 		/// <summary>
@@ -70,9 +70,7 @@ namespace MathWorks.MIDELOR.NET.WebFigures.Service
 
             // The order of this array is the contract with LoadControlState; the two must change
             // together.
-            object state = new object[] {baseState, webFigureUID, root, name, scope};
-
-            return state;
+            return new object[] {baseState, webFigureUID, root, name, scope};
         }
 
 		/// <summary>
