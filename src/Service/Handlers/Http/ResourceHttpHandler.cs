@@ -43,8 +43,8 @@ namespace MathWorks.MIDELOR.NET.WebFigures.Service.Handlers.Http {
 		    context.Response.BufferOutput = false;
 
 		    // Handle css files specially
-		    string contentType = path.Substring(path.LastIndexOf(".") + 1);
-		    if (contentType == "css") {
+		    string extension = path.Substring(path.LastIndexOf(".") + 1);
+		    if (extension == "css") {
 			context.Response.ContentType = "text/css";
 		    }
 		}
