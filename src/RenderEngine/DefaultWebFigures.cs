@@ -34,9 +34,9 @@ namespace MathWorks.MIDELOR.NET.WebFigures.RenderEngine
 
                 // Cuts the file name off to leave the directory, e.g. C:\bin\RenderEngine.dll
                 // gives C:\bin (at the platform's directory separator).
-                int lastDelimeter = ctfFilePath.LastIndexOf(System.IO.Path.DirectorySeparatorChar);
+                int lastDelimiter = ctfFilePath.LastIndexOf(System.IO.Path.DirectorySeparatorChar);
 
-                ctfFilePath = ctfFilePath.Remove(lastDelimeter, (ctfFilePath.Length - lastDelimeter));
+                ctfFilePath = ctfFilePath.Remove(lastDelimiter, (ctfFilePath.Length - lastDelimiter));
 
                 string ctfFileName = "RenderEngine.ctf";
                 System.IO.Stream embeddedCtfStream = null;
