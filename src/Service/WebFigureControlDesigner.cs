@@ -99,7 +99,7 @@ namespace MathWorks.MIDELOR.NET.WebFigures.Service
                 }
                 else
                 {
-                    StringBuilder sw = new StringBuilder();
+                    StringBuilder sb = new StringBuilder();
 
                     // The image comes from an embedded resource, so the design view needs no files
                     // on disk.
@@ -107,10 +107,10 @@ namespace MathWorks.MIDELOR.NET.WebFigures.Service
                         parentControl.Page.ClientScript
                             .GetWebResourceUrl(GetType(), "MathWorks.MIDELOR.NET.WebFigures.Service.resources.images.midelor.bmp");
 
-                    sw.Append("<img alt=\"background image\" src=\"" + url + "\"  Height=\"" + parentControl.Height +
+                    sb.Append("<img alt=\"background image\" src=\"" + url + "\"  Height=\"" + parentControl.Height +
                               "\" Width=\"" + parentControl.Width + "\"/>");
  
-                    designTimeHTML = sw.ToString();
+                    designTimeHTML = sb.ToString();
                 }
             }
             catch (Exception e)
