@@ -74,8 +74,7 @@ namespace MathWorks.MIDELOR.NET.WebFigures.RenderEngine
     {
         using (Image image = RenderToImage(argParameters))
         {
-            Byte[] bytes = getByteArrayFromImage(image, argParameters.ImageFormat);
-            return bytes;
+            return getByteArrayFromImage(image, argParameters.ImageFormat);
         }
     }
 
