@@ -84,7 +84,7 @@ namespace MathWorks.MIDELOR.NET.Utility
 
             Array heights = ((MWNumericArray) serialized).ToArray();
             int rows = heights.GetLength(0), cols = heights.GetLength(1);
-            double[] values = heights.Cast<object>().Select(value => Convert.ToDouble(value)).ToArray();
+            double[] values = ((MWNumericArray) serialized).ToVector();
             double low = values.Min(), range = values.Max() - low;
 
             // Grid and heights are scaled into a box of 2 x 2 x 1 and seen from the azimuth and
